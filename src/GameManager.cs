@@ -715,7 +715,7 @@ public class GameManager : MonoBehaviour
 		{
 			this.newRecord = true;
             analytics.HighestRecordEvent(score);
-            social.ReportScore(score, "LEADERBOARD_ID");
+            social.ReportScore(score, "YOUR_LEADERBOARD_ID");
 		}
 		
 		if (this.newRecord && this.score >= TUTO_SHARE_GOALS && !this.tutorial.IsShareTutorialCompleted())
