@@ -683,6 +683,7 @@ public class GameManager : MonoBehaviour
 		{
 			gameState = GameState.Idle;
             screenManager.OpenPanel(continueScreen, false);
+            uiManager.ContinueInteractable(true);
 			continueIsUsed = true;
 		}
 		else
