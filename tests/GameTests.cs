@@ -28,6 +28,7 @@ public class GameTests
 			Assert.Contains("BadGuyText: Goal! Between 60 and 40", play.Screen);
 			play.Do("click TutorialContinue");
 			Assert.Equal(1, play.Pref("GOAL_TUTORIAL"));
+			Assert.Contains("analytics: Shooting tutorial completion", play.Output);
 			play.Shoot(81);
 			Assert.Contains("ScoreText: 02", play.Screen);
 		}
@@ -51,6 +52,8 @@ public class GameTests
 			Assert.Contains("panels: TutorialLevel", play.Screen);
 			Assert.Equal(1, play.Pref("MAX_LEVEL_REACHED"));
 			play.Do("click LevelContinue", "wait 0.5");
+			Assert.Contains("analytics: Perfect finished", play.Output);
+			Assert.Contains("analytics: Level up tutorial completion", play.Output);
 			string screen = play.Screen;
 			Assert.Contains("ScoreText: 05", screen);
 			Assert.Contains("LevelName: Level 2", screen);
@@ -146,6 +149,7 @@ public class GameTests
 			play.Do("click ShareContinue", "wait 0.5");
 			Assert.Contains("panels: CharScreen, GameOverScreen\n", play.Screen);
 			Assert.Equal(1, play.Pref("SHARE_TUTORIAL"));
+			Assert.Contains("analytics: Share tutorial completion", play.Output);
 		}
 	}
 }
