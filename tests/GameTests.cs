@@ -77,7 +77,10 @@ public class GameTests
 			Assert.Contains("FinalTime: 01:50\"", screen);
 			Assert.True(Active("Record"));
 			Assert.Equal(1, play.Pref("PLAYER_SCORE"));
+			play.Do("wait 2");
+			Assert.True(GameObject.Find("Firework1").GetComponent<ParticleSystem>().isPlaying);
 			play.Do("click RetryButton", "wait 0.5");
+			Assert.False(GameObject.Find("Firework1").GetComponent<ParticleSystem>().isPlaying);
 			screen = play.Screen;
 			Assert.Contains("panels: IngamePanel", screen);
 			Assert.Contains("ScoreText: 00", screen);
