@@ -45,7 +45,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.Step; } }
-		public static float time { get { return (float)Engine.time; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.time; } }
 	}
 

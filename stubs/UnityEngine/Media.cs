@@ -67,8 +67,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
+		private const float duration = 1f;
 		public bool loop;
-		public float duration = 1f;
 		private bool playing;
 		private double startTime;
 

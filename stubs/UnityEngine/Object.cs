@@ -218,7 +218,7 @@ namespace UnityEngine
 	{
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		private Transform parentValue;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -228,11 +228,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return parentValue; } }
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		/// <summary>By default keeps the world position and rotation, as Unity does.</summary>
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
