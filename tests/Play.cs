@@ -82,6 +82,7 @@ public sealed class Play : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		Directory.Delete(Folder, true);
 		Assert.True(Engine.Errors == 0, "a script threw:\n" + Output);
 	}
 }
