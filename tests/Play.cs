@@ -10,7 +10,8 @@ using Xunit;
 
 /// <summary>
 /// Launches the game through the host, as `dotnet run --project example` does, on a new data
-/// folder, and captures what it prints. Disposing it fails the test if a script threw.
+/// folder, and captures what it prints. Disposing it fails the test if a script threw or a
+/// clicked button was not there.
 /// </summary>
 public sealed class Play : IDisposable
 {
@@ -84,5 +85,6 @@ public sealed class Play : IDisposable
 		Console.SetOut(console);
 		Directory.Delete(Folder, true);
 		Assert.True(Engine.Errors == 0, "a script threw:\n" + Output);
+		Assert.DoesNotContain("no active button", Output);
 	}
 }

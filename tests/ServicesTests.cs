@@ -170,7 +170,6 @@ public class ServicesTests
 			Assert.Single(Analytics.events, e => e.Key == "Reached level");
 			Assert.Equal(4, LastEvent("Reached level")["Level"]);
 			Assert.Single(AppsFlyer.Log, line => line == "trackRichEvent Reached level {Level : 4}");
-			play.Do("click PlayButton");
 			level.Reset();
 			play.Shoot(0);
 			Assert.Contains("trackRichEvent One hundred goals {: }", AppsFlyer.Log);
