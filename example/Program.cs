@@ -93,7 +93,7 @@ public static class Program
 		var live = Engine.Objects.Where(o => o.activeInHierarchy).ToList();
 		StringBuilder screen = new StringBuilder();
 		screen.AppendLine("scene: " + SceneManager.GetActiveScene().name + ", frame rate: " + Application.targetFrameRate);
-		screen.AppendLine("panels: " + string.Join(", ", live.Where(o => o.GetComponent<Animator>() != null && o.GetComponent<Animator>().GetBool("Open")).Select(o => o.name)));
+		screen.AppendLine("panels: " + string.Join(", ", live.Select(o => o.GetComponent<Animator>()).Where(a => a != null && a.GetBool("Open")).Select(a => a.name)));
 		foreach (Text text in live.Select(o => o.GetComponent<Text>()).Where(t => t != null && t.text != ""))
 		{
 			screen.AppendLine("  " + text.name + ": " + text.text);

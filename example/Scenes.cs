@@ -157,7 +157,7 @@ public static class Scenes
 		Button("CloseButton", start.gameObject, app.Close);
 		Label("Version", start.gameObject).gameObject.AddComponent<VersionShow>();
 
-		Animator ingame = Panel("IngamePanel", canvas);
+		Animator ingame = Panel("IngamePanel", canvas, "GoalUp", "GoalUpPerfect");
 		ingame.gameObject.AddComponent<NewUIAnimEvents>();
 		game.scoreText = Label("ScoreText", ingame.gameObject);
 		game.scoreText.gameObject.AddComponent<TextShadow>();
@@ -302,9 +302,9 @@ public static class Scenes
 		return button;
 	}
 
-	/// <summary>A panel with ScreenManager's Closed/Open controller. The in-game panel's GoalUp and
-	/// GoalUpPerfect states call ChangeScore mid-way, through NewUIAnimEvents.</summary>
-	private static Animator Panel(string name, GameObject parent)
+	/// <summary>A panel with ScreenManager's Closed/Open controller. Each score trigger opens a state
+	/// that calls ChangeScore mid-way (through NewUIAnimEvents) and goes back to Open.</summary>
+	private static Animator Panel(string name, GameObject parent, params string[] scoreTriggers)
 	{
 		Animator panel = Add<Animator>(name, parent);
 		RuntimeAnimatorController controller = new RuntimeAnimatorController();
@@ -312,14 +312,11 @@ public static class Scenes
 		AnimatorState open = controller.AddState("Open", 0.25f);
 		closed.OnBool("Open", true, open);
 		open.OnBool("Open", false, closed);
-		if (name == "IngamePanel")
+		foreach (string trigger in scoreTriggers)
 		{
-			foreach (string trigger in new[] { "GoalUp", "GoalUpPerfect" })
-			{
-				AnimatorState goalUp = controller.AddState(trigger, 0.5f).AddEvent(0.25f, "ChangeScore");
-				open.OnTrigger(trigger, goalUp);
-				goalUp.OnBool("Open", false, closed).OnEnd(open);
-			}
+			AnimatorState goalUp = controller.AddState(trigger, 0.5f).AddEvent(0.25f, "ChangeScore");
+			open.OnTrigger(trigger, goalUp);
+			goalUp.OnBool("Open", false, closed).OnEnd(open);
 		}
 		panel.runtimeAnimatorController = controller;
 		return panel;

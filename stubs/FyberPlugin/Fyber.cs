@@ -122,7 +122,7 @@ namespace FyberPlugin.Internal
 	/// used once, by the next request (no ad) or the next video played (its outcome).</summary>
 	public static class AdNetwork
 	{
-		public const float VideoSeconds = 3f;
+		internal const float VideoSeconds = 3f;
 		internal static bool noAdOnNextRequest;
 		internal static AdOutcome nextOutcome;
 

@@ -111,7 +111,7 @@ namespace GooglePlayGames
 			return steps.TryGetValue(achievementID, out count) ? count : 0;
 		}
 
-		public long Best(string board)
+		private long Best(string board)
 		{
 			long score;
 			return best.TryGetValue(board, out score) ? score : 0;

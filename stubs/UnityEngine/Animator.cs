@@ -176,10 +176,7 @@ namespace UnityEngine
 		{
 			foreach (KeyValuePair<float, string> e in current.events.Where(e => e.Key > after && e.Key <= stateTime))
 			{
-				foreach (MonoBehaviour script in gameObject.components.OfType<MonoBehaviour>().Where(s => s.live).ToList())
-				{
-					Engine.Send(script, e.Value);
-				}
+				Engine.SendToObject(gameObject, e.Value);
 			}
 		}
 	}

@@ -137,6 +137,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in LiveComponents<MonoBehaviour>()) Send(m, message, argument);
 		}
 
+		/// <summary>Sends a message to the live scripts of one object, as SendMessage does.</summary>
+		internal static void SendToObject(GameObject go, string message, object argument = null)
+		{
+			foreach (MonoBehaviour m in go.components.OfType<MonoBehaviour>().Where(s => s.live).ToList()) Send(m, message, argument);
+		}
+
 		internal static List<T> LiveComponents<T>()
 		{
 			return objects.ToList().SelectMany(o => o.components.ToList()).Where(c => c.live).OfType<T>().ToList();
@@ -186,7 +192,7 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.children.ToArray()) Refresh(child.gameObject);
 		}
 
-		private static void StopCoroutines(Component c)
+		internal static void StopCoroutines(Component c)
 		{
 			foreach (Coroutine co in coroutines.Where(co => co.owner == c)) co.done = true;
 			coroutines.RemoveAll(co => co.owner == c);

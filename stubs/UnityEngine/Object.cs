@@ -209,8 +209,7 @@ namespace UnityEngine
 
 		public void StopAllCoroutines()
 		{
-			foreach (Coroutine co in Engine.coroutines.Where(c => c.owner == this)) co.done = true;
-			Engine.coroutines.RemoveAll(c => c.owner == this);
+			Engine.StopCoroutines(this);
 		}
 	}
 

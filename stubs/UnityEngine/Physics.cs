@@ -89,11 +89,8 @@ namespace UnityEngine
 					}
 					else if (body.inside.Add(box))
 					{
-						foreach (MonoBehaviour script in body.gameObject.components.OfType<MonoBehaviour>().Where(s => s.live).ToList())
-						{
-							if (box.isTrigger) Engine.Send(script, "OnTriggerEnter", box);
-							else Engine.Send(script, "OnCollisionEnter", new Collision { gameObject = box.gameObject });
-						}
+						if (box.isTrigger) Engine.SendToObject(body.gameObject, "OnTriggerEnter", box);
+						else Engine.SendToObject(body.gameObject, "OnCollisionEnter", new Collision { gameObject = box.gameObject });
 					}
 				}
 			}
