@@ -216,7 +216,7 @@ public static class Scenes
 		gameOver.scoreText = Label("FinalScore", gameOver.standarGO);
 		gameOver.timeText = Label("FinalTime", gameOver.standarGO);
 		gameOver.recordGO = Object("Record", gameOverScreen.gameObject);
-		Label("RecordText", gameOver.recordGO, "gameOverBest", true);
+		Label("RecordText", gameOver.recordGO, "newRecord");
 		ui.gameOverButtons = new[]
 		{
 			Button("RetryButton", gameOverScreen.gameObject, () => ui.GameOverInteractable(false), game.ResetGame),

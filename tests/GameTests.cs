@@ -86,6 +86,11 @@ public class GameTests
 			Assert.Contains("ScoreText: 00", screen);
 			Assert.Contains("LevelName: Level 1", screen);
 			Assert.Equal("Best 01", Play.Find<GameManager>().bestText.text);
+			play.Shoot(81);
+			play.Shoot(81);
+			play.Shoot(50);
+			play.Do("wait 0.6", "click SkipButton", "wait 0.5");
+			Assert.Contains("FinalScore: 02\n  FinalTime: 02:50\"\n  RecordText: New record!\n", play.Screen);
 		}
 	}
 

@@ -60,7 +60,7 @@ public class IntroTests
 				play.Shoot(81);
 				play.Shoot(50);
 				play.Do("wait 0.6", "click SkipButton", "wait 0.1");
-				Assert.Contains("RecordText: Puntos 1 - Récord 1", play.Screen);
+				Assert.Contains("RecordText: ¡Nuevo récord!", play.Screen);
 			}
 			Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
 			using (Play play = new Play())

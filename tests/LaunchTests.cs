@@ -16,6 +16,7 @@ public class LaunchTests
 			string screen = play.Screen;
 			Assert.Contains("panels: StartScreen", screen);
 			Assert.Contains("BestText: Best 00", screen);
+			Assert.Contains("Version: 1.0\n", screen);
 			Assert.Contains("buttons: PlayButton, SoundButton, LeaderboardButton, AchievementsButton, CloseButton", screen);
 			play.Do("click PlayButton");
 			Assert.Contains("panels: IngamePanel", play.Screen);
