@@ -182,11 +182,11 @@ public class SocialServices
 
     /// <summary>
     /// The callback may not arrive on Unity's main thread, so the PlayerPrefs work is moved onto
-    /// the game thread.
+    /// the game thread. A player with no leaderboard score yet counts as 0 online.
     /// </summary>
     void LoadScoresCallback(LeaderboardScoreData data)
     {
-        int netScore = (int)data.PlayerScore.value;
+        int netScore = data.PlayerScore == null ? 0 : (int)data.PlayerScore.value;
         GooglePlayGames.OurUtils.PlayGamesHelperObject.RunOnGameThread(() =>
         {
             TakeGreaterRecordScore(true, netScore);

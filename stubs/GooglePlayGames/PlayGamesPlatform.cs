@@ -1,7 +1,8 @@
 // Stand-in for the Play Games sign-in service (GooglePlayGames, .BasicApi, .OurUtils). Sign-in
 // succeeds for a local player; every callback arrives on a later frame, never inside the call.
 // Unlocked achievements, incremented steps and the best score per leaderboard are kept in memory
-// for the run; the achievements and leaderboard UIs print them.
+// for the run; the achievements and leaderboard UIs print them. Loading a leaderboard where the
+// player has no score yet answers no player score.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,7 +91,8 @@ namespace GooglePlayGames
 		public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
 			LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
 		{
-			LeaderboardScoreData data = new LeaderboardScoreData(new Score(Best(leaderboardId)));
+			long score;
+			LeaderboardScoreData data = new LeaderboardScoreData(best.TryGetValue(leaderboardId, out score) ? new Score(score) : null);
 			Engine.Schedule(() => callback(data));
 		}
 
