@@ -36,7 +36,8 @@ public class AudioManager : MonoBehaviour
 
     void Update()
     {
-        if (landingFadeOut)
+        // While muted the fades wait, so they write no volume; unmuting lets them go on.
+        if (landingFadeOut && !isMuted)
         {
             // Landing fades from 0.25 to 0 in about 0.67 s (1 / 1.5), then hands over to the
             // background fade.
@@ -52,7 +53,7 @@ public class AudioManager : MonoBehaviour
             }
         }
 
-        if (bgmFadeIn)
+        if (bgmFadeIn && !isMuted)
         {
             // Twice as fast, about 0.33 s, taking bgm to 0.25 and crowd to 1.
             tlerp += Time.deltaTime * lerpSpeed * 2f;

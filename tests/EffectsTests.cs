@@ -47,6 +47,17 @@ public class EffectsTests
 			Assert.True(audio.landing.isPlaying);
 			Assert.Equal(new[] { 0f, 0f, 0f, 0f, 0f, 0f }, Volumes(audio));
 		}
+		using (Play play = Play.Game())
+		{
+			AudioManager audio = Play.Find<AudioManager>();
+			play.Do("click PlayButton", "click SoundButton", "wait 1.2");
+			Assert.Equal(new[] { 0f, 0f, 0f, 0f, 0f, 0f }, Volumes(audio));
+			play.Shoot(50);
+			play.Do("wait 0.6", "click SoundButton", "wait 1.2");
+			Assert.False(audio.landing.isPlaying);
+			Assert.InRange(audio.bgm.volume, 0.24f, 0.25f);
+			Assert.InRange(audio.crowd.volume, 0.98f, 1f);
+		}
 	}
 
 	[Fact]
