@@ -65,6 +65,8 @@ public class AudioManager : MonoBehaviour
             }
             else
             {
+                bgm.volume = 0.25f;
+                crowd.volume = 1f;
                 bgmFadeIn = false;
             }
         }
@@ -84,6 +86,7 @@ public class AudioManager : MonoBehaviour
             else if(cnt > 1 && soundFX[soundFX.Length-1].isPlaying)
             {
                 soundFX[0].PlayOneShot(clip);
+                break;
             }
             cnt++;
         }
