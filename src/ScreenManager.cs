@@ -31,6 +31,10 @@ public class ScreenManager : MonoBehaviour {
 		if (m_Open == anim)
 			return;
 		
+		// With no panel to close first, a sequential open has nothing to wait for.
+		if (m_Open == null)
+			sequential = false;
+		
 		CloseCurrent(sequential);
 		
 		m_Open = anim;
@@ -107,9 +111,9 @@ public class ScreenManager : MonoBehaviour {
 			anim.gameObject.SetActive(false);
 		}
 
-		if (sequential) {
+		if (sequential && m_Open != null) {
 			// This opens whatever m_Open holds when the close ends, which is the panel chosen by
-			// the latest OpenPanel call.
+			// the latest OpenPanel call, unless a CloseCurrent since then has cleared it.
 			ActivateAndOpen();
 		}
 	}
