@@ -47,9 +47,6 @@ public class Hitable : MonoBehaviour
                 OnHit();
             }
         }
-        // This is called from Update, so it runs before Unity's own LateUpdate for this object,
-        // which also calls it. A subclass override runs twice per frame.
-        LateUpdate();
     }
 
     protected virtual void OnHit()
