@@ -87,11 +87,6 @@ public class Share : MonoBehaviour
 			}
 			yield break;
 		}
-		else {
-			if (onSharingCompleted != null) {
-				onSharingCompleted ();
-			}
-		}
 
 
 		try
@@ -116,7 +111,14 @@ public class Share : MonoBehaviour
 		catch (Exception e)
 		{
 			Debug.Log(e.Message);
+			if (onSharingFailed != null) {
+				onSharingFailed ();
+			}
 			yield break;
+		}
+
+		if (onSharingCompleted != null) {
+			onSharingCompleted ();
 		}
 
 		// Copy to camera
