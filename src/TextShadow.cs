@@ -21,7 +21,7 @@ public class TextShadow : MonoBehaviour {
 		shadow = shadowGO.GetComponent<Text> ();
 		shadow.transform.SetParent (text.transform, false);
 		shadow.rectTransform.sizeDelta = text.rectTransform.sizeDelta;
-		shadow.rectTransform.localPosition = new Vector3 (-1f, 2f, 0);
+		shadow.rectTransform.localPosition = new Vector3 (X_OFFSET, Y_OFFSET, 0);
 		shadow.text = text.text;
 		shadow.font = text.font;
 		shadow.fontSize = text.fontSize;
