@@ -15,9 +15,9 @@ public class AppsflyerStart : MonoBehaviour {
 		
 		// Sent with a null event name and one entry. Add would throw if the same key were added
 		// again.
-		Dictionary<string, string> ppp = new Dictionary<string, string>();
-		ppp.Add(string.Empty, string.Empty);
-		AppsFlyer.trackRichEvent(null, ppp);
+		Dictionary<string, string> valueList = new Dictionary<string, string>();
+		valueList.Add(string.Empty, string.Empty);
+		AppsFlyer.trackRichEvent(null, valueList);
 	}
 
 }
