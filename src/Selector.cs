@@ -14,9 +14,9 @@ public class Selector : MonoBehaviour {
 	/// </summary>
 	void Start()
     {
-        int out_Goal = PlayerPrefs.GetInt(NAME_GOAL_TUTORIAL, 0);
+        int goalTutorial = PlayerPrefs.GetInt(NAME_GOAL_TUTORIAL, 0);
         
-        if (out_Goal == 0)
+        if (goalTutorial == 0)
         {
             SceneManager.LoadScene("Intro");
         }
